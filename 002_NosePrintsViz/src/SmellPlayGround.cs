@@ -1,0 +1,260 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Windows.Forms;
+using SwiftVisLib;
+using System.IO;
+using NosePrintsScanner;
+using NosePrintsViz.Smells;
+using NosePrintsViz.Stacks;
+
+namespace NosePrintsViz
+{
+	public class SmellPlayGround : System.Windows.Forms.UserControl
+	{
+
+		public MovieClip m_panelClip;
+		private System.ComponentModel.IContainer components = null;
+		/// <summary>
+		/// Loaded when the type initializes, from a media folder beside the executable. A missing
+		/// file makes the type unusable.
+		/// </summary>
+		static private Image m_prevPage = Image.FromFile( InitPath() + "\\media\\previous_small.png" );
+		static private Image m_nextPage = Image.FromFile( InitPath() + "\\media\\next_small.png" );
+		private Brush m_backBrush;
+		private Hashtable m_htView;
+		private Hashtable m_metricTable = new Hashtable();
+		public ArrayList m_stacks = new ArrayList();
+
+		private int ENTITY_WIDTH = 400;
+		private int ENTITY_HEIGHT = 66;
+		private int ENTITY_SPACING_X = 10;
+		private int ENTITY_SPACING_Y = 10;
+
+		public SmellPlayGround()
+		{
+			InitializeComponent();
+
+			// Double buffering with user paint; OnPaint renders the whole clip tree at once.
+			DoubleBuffered = true;
+			SetStyle( ControlStyles.UserPaint, true );
+		}
+
+		/// <summary>
+		/// Must run before DoGraphics or painting, both of which use m_panelClip. A previous panel
+		/// clip is disposed and replaced.
+		/// </summary>
+		public MovieClip Init( int width, int height )
+		{
+			Location = new Point( 0, 0 );
+			Width = width;
+			Height = height;
+			if ( m_panelClip != null )
+			{
+				m_panelClip.Dispose();
+			}
+			m_panelClip = new MovieClip( 0, 0, new Size( width, height ) );
+			m_panelClip.Attach( this );
+
+			return m_panelClip;
+		}
+
+		protected override void OnPaint( PaintEventArgs e )
+		{
+			m_panelClip.Render( e.Graphics );
+		}
+
+		/// <summary>
+		/// Groups metrics by stack property plus smell type, then lays out one stack per group over
+		/// pages.
+		/// </summary>
+		public void DoGraphics( Hashtable view )
+		{
+			m_htView = view;
+			m_metricTable = new Hashtable();
+			m_stacks = new ArrayList();
+
+			Hashtable saver = new Hashtable();
+
+			m_backBrush = new SolidBrush( Color.FromArgb( 60, 60, 60 ) );
+
+			foreach ( String smellType in view.Keys )
+			{
+				AbstractSmell s = null;
+
+				s = SmellFactory.GetSmellRender( smellType );
+
+				int SMELL_WIDTH = s.PreferredSize.Width;
+				int SMELL_HEIGHT = s.PreferredSize.Height;
+
+				ArrayList metrics = (ArrayList)view[smellType];
+				foreach( AbstractSmellMetric metricInfo in metrics )
+				{
+					// The same stack property under two smell types yields two separate stacks.
+					String stackProp = metricInfo.GetStackProperty() + "." + smellType;
+					if ( !m_metricTable.ContainsKey( stackProp ) )
+					{
+						m_metricTable[stackProp] = new ArrayList();
+					}
+
+					ArrayList list = (ArrayList)m_metricTable[stackProp];
+					list.Add( metricInfo );
+
+					// One renderer per smell type, shared by all of that type's groups.
+					saver[stackProp] = s;
+				}
+			}
+
+			// Loop and create graphics
+			int totalNumItemsOnPage = m_metricTable.Keys.Count;
+			int numPagesNeeded = CalcPagesNeeded( totalNumItemsOnPage );
+			int itemsPerPage = ItemsPerPage();
+
+			// The 32 pixels left at the bottom hold the page buttons.
+			MovieClip slider = m_panelClip.CreateSubMovieClip( 0, 0, Width, Height - 32 );
+			int current = 0;
+
+			foreach( String entry in m_metricTable.Keys )
+			{
+
+				// When a page is full, the last child of the panel, the current page, is spaced. A
+				// new hidden page is then started, so only the first page shows.
+				if ( current >= itemsPerPage )
+				{
+					Render.Space( 10, 10, m_panelClip.Children[(m_panelClip.Children as ArrayList).Count - 1].Children, Width );
+					current = 0;
+					slider = m_panelClip.CreateSubMovieClip( 0, 0, Width, Height - 32 );
+					slider.Visible = false;
+				}
+
+				++current;
+
+				ArrayList ts = (ArrayList)m_metricTable[entry];
+				ArrayList metricsList = ts;
+
+				metricsList = AbstractSmellMetric.OrderBy( ts );
+
+				AbstractSmell smell = (AbstractSmell)saver[entry];
+
+				GatherStack s = new GatherStack();
+				s.Init( metricsList );
+				s.DoDraw( slider, smell );
+
+				m_stacks.Add( s );
+			}
+
+			// The loop spaces a page only when it starts the next one, so the final page is spaced
+			// here.
+			Render.Space( 10, 10, m_panelClip.Children[(m_panelClip.Children as ArrayList).Count - 1].Children, Width );
+
+			m_panelClip.Graphics.DrawLine( System.Drawing.Pens.Black, 0, 0, m_panelClip.Width, 0 );
+			m_panelClip.Graphics.DrawLine( System.Drawing.Pens.Black, 0, m_panelClip.Height - 32, m_panelClip.Width, m_panelClip.Height - 32 );
+
+			MovieClip prev = m_panelClip.CreateSubMovieClip( 0, m_panelClip.Height - m_prevPage.Height, m_prevPage.Width, m_prevPage.Height );
+			MovieClip next = m_panelClip.CreateSubMovieClip( m_panelClip.Width - m_nextPage.Width, m_panelClip.Height - m_nextPage.Height, m_nextPage.Width, m_nextPage.Height );
+
+			prev.Graphics.DrawImage( m_prevPage, 0, 0, m_prevPage.Width, m_prevPage.Height );
+			next.Graphics.DrawImage( m_nextPage, 0, 0, m_nextPage.Width, m_nextPage.Height );
+
+			prev.Object = "prevPage";
+			next.Object = "nextPage";
+		}
+
+		/*
+		 * 
+		 * helpers
+		 * 
+		 */
+		private static string InitPath()
+		{
+			return Path.GetDirectoryName( Application.ExecutablePath );
+		}
+
+		/// <summary>
+		/// Integer division rounds down: 30 items at 24 per page gives 1.
+		/// </summary>
+		private int CalcPagesNeeded( int count )
+		{
+			return count / ItemsPerPage();
+		}
+
+		/// <summary>
+		/// Panel area minus the edge spacing, divided by one entry's footprint. At 1000 by 800,
+		/// that is 800000 minus 36000, divided by 410 times 76, which gives 24.
+		/// </summary>
+		private int ItemsPerPage()
+		{
+			int total = Width * Height;
+			int wastes = ENTITY_SPACING_X * Width * 2 + ENTITY_SPACING_Y * Height * 2;
+
+			total -= wastes;
+
+			int entitysize = (ENTITY_WIDTH + ENTITY_SPACING_X) * (ENTITY_HEIGHT + ENTITY_SPACING_Y);
+
+			return total / entitysize;
+		}
+
+		/// <summary>
+		/// Sample gallery: each renderer draws with null data, so its Example supplies the content.
+		/// </summary>
+		public void DoGraphics()
+		{
+			m_panelClip.Graphics.FillRectangle( Brushes.Black, m_panelClip.Rect );
+
+			m_backBrush = new SolidBrush( Color.FromArgb( 60, 60, 60 ) );
+
+			Draw( new MessageChain() );
+			Draw( new DataClumps() );
+			Draw( new PrimitiveObession() );
+			Draw( new DataClass() );
+			Draw( new LargeClass() );
+			Draw( new RefusedBequest() );
+			Draw( new LongMethod() );
+			Draw( new LongParameterList() );
+			Draw( new MiddleMan() );
+			Draw( new FeatureEnvy() );
+
+			Draw( new Legend() );
+			Render.Space( 10, 10, m_panelClip.Children, Width );
+		}
+
+		/// <summary>
+		/// Each renderer is disposed right after drawing and is not reused.
+		/// </summary>
+		private void Draw( AbstractSmell smell )
+		{
+			smell.Draw( m_panelClip, null, 0, 0, smell.PreferredSize.Width, smell.PreferredSize.Height );
+			smell.Dispose();
+		}
+
+		/// <summary> 
+		/// Clean up any resources being used.
+		/// </summary>
+		protected override void Dispose( bool disposing )
+		{
+			if ( disposing && (components != null) )
+			{
+				components.Dispose();
+			}
+
+			// Released whatever the disposing flag is.
+			if ( m_backBrush != null )
+			{
+				m_backBrush.Dispose();
+			}
+
+			base.Dispose( disposing );
+		}
+
+		#region Component Designer generated code
+		/// <summary> 
+		/// Required method for Designer support - do not modify 
+		/// the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent() {
+			components = new System.ComponentModel.Container();
+			AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+		}
+		#endregion
+	}
+}
