@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Windows.Forms;
 using System.Data;
 
@@ -28,6 +29,33 @@ namespace NosePrintsViz.DetailedViews
             dview.AutoSize = true;
             dview.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
             dview.AllowUserToAddRows = false;
+        }
+
+        /// <summary>
+        /// Puts a grid of one titled column in the given column of tableLayoutPanel1 and gives back
+        /// the table behind it.
+        /// </summary>
+        protected DataTable AddList(string title, int column)
+        {
+            DataTable dt = new DataTable();
+            dt.Columns.Add(title, typeof(string));
+            DataGridView dview = new DataGridView();
+            PrepareDataGridView(dview, dt);
+            tableLayoutPanel1.Controls.Add(dview, column, 0);
+            return dt;
+        }
+
+        /// <summary>
+        /// The factory reuses one view per metric type, so the previous metric's rows are dropped
+        /// before the items are listed, one a row.
+        /// </summary>
+        protected static void ShowList(DataTable dt, IEnumerable items)
+        {
+            dt.Clear();
+            foreach (object item in items)
+            {
+                dt.Rows.Add(new object[] { item });
+            }
         }
 
         public abstract void ShowDetail(AbstractSmellMetric metric);
