@@ -5,6 +5,10 @@ namespace NosePrintsViz {
 	/// Summary description for Data.
 	/// </summary>
 	internal class Data {
+		static Data() {
+			InitializeData();
+		}
+
 		/// <summary>
 		/// Builds the one-column table that SavedSmells refers to.
 		/// </summary>

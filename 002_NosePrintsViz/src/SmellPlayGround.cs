@@ -7,6 +7,7 @@ using System.IO;
 using NosePrintsScanner;
 using NosePrintsViz.Smells;
 using NosePrintsViz.Stacks;
+using NosePrintsViz.DetailedViews;
 
 namespace NosePrintsViz
 {
@@ -19,12 +20,17 @@ namespace NosePrintsViz
 		/// Loaded when the type initializes, from a media folder beside the executable. A missing
 		/// file makes the type unusable.
 		/// </summary>
-		static private Image m_prevPage = Image.FromFile( InitPath() + "\\media\\previous_small.png" );
-		static private Image m_nextPage = Image.FromFile( InitPath() + "\\media\\next_small.png" );
+		static private Image m_prevPage = Image.FromFile( InitPath() + "/media/previous_small.png" );
+		static private Image m_nextPage = Image.FromFile( InitPath() + "/media/next_small.png" );
 		private Brush m_backBrush;
 		private Hashtable m_htView;
 		private Hashtable m_metricTable = new Hashtable();
 		public ArrayList m_stacks = new ArrayList();
+		/// <summary>
+		/// The main window's panel in which a clicked smell's detail view shows.
+		/// </summary>
+		public Control DetailPanel;
+		private AbstractStack m_clickedStack;
 
 		private int ENTITY_WIDTH = 400;
 		private int ENTITY_HEIGHT = 66;
@@ -55,6 +61,8 @@ namespace NosePrintsViz
 			}
 			m_panelClip = new MovieClip( 0, 0, new Size( width, height ) );
 			m_panelClip.Attach( this );
+			m_panelClip.MouseClick += new MouseEventHandler( PanelClip_MouseClick );
+			m_panelClip.MouseDoubleClick += new MouseEventHandler( PanelClip_MouseDoubleClick );
 
 			return m_panelClip;
 		}
@@ -158,6 +166,89 @@ namespace NosePrintsViz
 
 			prev.Object = "prevPage";
 			next.Object = "nextPage";
+		}
+
+		/// <summary>
+		/// The clicked clip, or the nearest of its parents that holds a tag or a stack, decides: a
+		/// page button turns the page, a stack button steps its stack, and a smell shows its
+		/// stack's top metric in DetailPanel.
+		/// </summary>
+		private void PanelClip_MouseClick( object sender, MouseEventArgs e )
+		{
+			MovieClip mc = (MovieClip)sender;
+			while ( mc.Parent != null && mc.Object == null )
+			{
+				mc = mc.Parent;
+			}
+			m_clickedStack = mc.Object as AbstractStack;
+			string tag = mc.Object as string;
+			if ( m_clickedStack != null )
+			{
+				ShowDetail( m_clickedStack.Top() );
+			}
+			else if ( tag == "prev" )
+			{
+				((AbstractStack)mc.Parent.Object).Prev();
+			}
+			else if ( tag == "next" )
+			{
+				((AbstractStack)mc.Parent.Object).Next();
+			}
+			else if ( tag == "prevPage" || tag == "nextPage" )
+			{
+				TurnPage( tag == "nextPage" ? 1 : -1 );
+			}
+			Invalidate();
+		}
+
+		/// <summary>
+		/// A double-click follows the click on the same smell, whose stack the click kept.
+		/// </summary>
+		private void PanelClip_MouseDoubleClick( object sender, MouseEventArgs e )
+		{
+			if ( m_clickedStack != null )
+			{
+				AbstractSmellMetric metric = m_clickedStack.Top();
+				Data.SavedSmells.Rows.Add( new object[] { metric.GetType().Name + " " + metric.GetStackProperty() } );
+			}
+		}
+
+		private void ShowDetail( AbstractSmellMetric metric )
+		{
+			DetailPanel.Controls.Clear();
+			AbstractDetailedView view;
+			try
+			{
+				view = AbstractDetailedViewFactory.GetDetailedView( metric );
+			}
+			catch ( Exception ex )
+			{
+				Label message = new Label();
+				message.Text = ex.Message;
+				message.Dock = DockStyle.Fill;
+				DetailPanel.Controls.Add( message );
+				return;
+			}
+			view.ShowDetail( metric );
+			DetailPanel.Controls.Add( view );
+		}
+
+		/// <summary>
+		/// The pages are the panel's untagged children; the visible one is hidden and the one
+		/// step after it shown, staying put at either end.
+		/// </summary>
+		private void TurnPage( int step )
+		{
+			ArrayList pages = new ArrayList();
+			foreach ( MovieClip c in m_panelClip.Children )
+			{
+				if ( c.Object == null ) pages.Add( c );
+			}
+			int current = 0;
+			while ( !((MovieClip)pages[current]).Visible ) ++current;
+			int shown = Math.Max( 0, Math.Min( pages.Count - 1, current + step ) );
+			((MovieClip)pages[current]).Visible = false;
+			((MovieClip)pages[shown]).Visible = true;
 		}
 
 		/*

@@ -10,6 +10,7 @@ namespace NosePrintsViz
     public ToReview()
     {
       InitializeComponent();
+      dataGridView1.DataSource = Data.SavedSmells;
     }
   }
 }

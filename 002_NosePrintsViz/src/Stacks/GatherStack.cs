@@ -18,8 +18,8 @@ namespace NosePrintsViz.Stacks
         /// Loaded from the media folder beside the executable when the type is first used; a
         /// missing file makes type initialisation fail.
         /// </summary>
-        private static Image m_prevImg = Image.FromFile(InitPath() + "\\media\\previous3.png");
-        private static Image m_nextImg = Image.FromFile(InitPath() + "\\media\\next3.png");
+        private static Image m_prevImg = Image.FromFile(InitPath() + "/media/previous3.png");
+        private static Image m_nextImg = Image.FromFile(InitPath() + "/media/next3.png");
 
         public override void DoDraw(MovieClip clip, AbstractSmell render)
         {
