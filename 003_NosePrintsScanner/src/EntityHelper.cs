@@ -16,12 +16,12 @@ namespace NosePrintsScanner {
 				if (pd.Method == null)
 					return md.DeclaringType;
 				else
-					return pd.Method.DeclaringType;
+					return ((MethodReference)pd.Method).DeclaringType;
 			} else if (subject is VariableDefinition) {
 				VariableDefinition vd = (VariableDefinition)subject;
-				return vd.Method.DeclaringType;
-			} else if (subject is IMemberReference) {
-				IMemberReference imr = (IMemberReference)subject;
+				return md.DeclaringType;
+			} else if (subject is MemberReference) {
+				MemberReference imr = (MemberReference)subject;
 				return imr.DeclaringType;
 			}
 
@@ -39,8 +39,8 @@ namespace NosePrintsScanner {
 			} else if (subject is VariableDefinition) {
 				VariableDefinition vd = (VariableDefinition)subject;
 				return vd.Name;
-			} else if (subject is IMemberReference) {
-				IMemberReference imr = (IMemberReference)subject;
+			} else if (subject is MemberReference) {
+				MemberReference imr = (MemberReference)subject;
 				return imr.Name;
 			}
 

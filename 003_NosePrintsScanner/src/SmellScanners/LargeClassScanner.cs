@@ -3,7 +3,6 @@ using System.Collections;
 using Mono.Cecil;
 using Mono.Cecil.Cil;
 using FieldStat.CodeModel;
-using FieldStat.DataStore;
 
 namespace NosePrintsScanner.SmellScanners
 {
@@ -40,10 +39,8 @@ namespace NosePrintsScanner.SmellScanners
 			
 			// Merge down lists
 			ArrayList allMethods = new ArrayList();
-			// Methods and constructors are held in separate collections, so both are merged before
-			// counting.
+			// Methods holds the constructors too, so one list covers both.
 			allMethods.AddRange(type.Methods);
-			allMethods.AddRange(type.Constructors);
 			
 			foreach (MethodDefinition curMethod in allMethods)
 			{

@@ -243,7 +243,7 @@ namespace NosePrintsScanner.SmellScanners
 			string localMethodName = md.Name.Replace(".","").Replace("<","anon_").Replace(">","_anon");
 			StreamWriter file = new StreamWriter(localMethodName + ".dot");
 			file.WriteLine("//" + methodName); 
-			file.WriteLine("//" + md.DeclaringType.Module.Image.FileInformation.FullName);
+			file.WriteLine("//" + md.DeclaringType.Module.FullyQualifiedName);
 			file.Write(info);
 			file.Close();
 		}

@@ -1,7 +1,6 @@
 using Mono.Cecil;
 using Mono.Cecil.Cil;
 using FieldStat.CodeModel;
-using FieldStat.DataStore;
 using CILFlow;
 using System;
 using System.Collections;

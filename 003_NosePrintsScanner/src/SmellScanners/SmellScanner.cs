@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using FieldStat.CodeModel;
-using FieldStat.DataStore;
 using FieldStat.DataCollection;
 using Mono.Cecil;
 using Mono.Cecil.Cil;
@@ -113,7 +112,7 @@ namespace NosePrintsScanner.SmellScanners
 			// or if we are member of type then the member access is valid. 
 			if (md.DeclaringType == type ||IsDescedent(type, md.DeclaringType as TypeDefinition))
 			{ 
-				IMemberReference mr = entity as IMemberReference;
+				MemberReference mr = entity as MemberReference;
 				if (mr != null)
 				{
 					// We have a member reference to someone

@@ -32,10 +32,10 @@ namespace NosePrintsScanner.SmellScanners
 				string fullTypeName = curParam.ParameterType.FullName;
 				// Any type whose name starts with "System" is skipped, along with the method's own
 				// declaring type.
-				if (fullTypeName.StartsWith("System") || (curParam.Method.DeclaringType == curParam.ParameterType)) continue;
+				if (fullTypeName.StartsWith("System") || (body.Method.DeclaringType == curParam.ParameterType)) continue;
 				if (!m_classes.Contains(fullTypeName)) m_classes[fullTypeName] = new ArrayList();
 				ArrayList curMethods = (ArrayList)m_classes[fullTypeName];
-				curMethods.Add(curParam.Method.Name);
+				curMethods.Add(body.Method.Name);
 			}
 		}	
 	}
