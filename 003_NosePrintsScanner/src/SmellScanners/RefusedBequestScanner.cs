@@ -71,9 +71,7 @@ namespace NosePrintsScanner.SmellScanners
 					// Requiring a body excludes abstract methods.
 					if ((md.IsVirtual && md.Body != null) || ( IsInterfaceMethod(md, type) && md.Body != null )) //Don't count abstract methods
 					{
-						// The order matters: ReturnNull and ReturnZero return true for any method
-						// whose flow does not have exactly two blocks, so most bodies that reach
-						// them are labelled "null".
+						// "null" and "0" need the exact two-block shape; anything else is "R".
 						if (Throw(md)) curRefusal.Overrides.Add("throw");
 						else if (ReturnNull(md)) curRefusal.Overrides.Add("null");
 						else if (ReturnZero(md)) curRefusal.Overrides.Add("0");
@@ -101,7 +99,8 @@ namespace NosePrintsScanner.SmellScanners
 		}
 
 		/// <summary>
-		/// Intended to confirm that the root trees contain each allowed opcode exactly once.
+		/// Confirms that the root trees, their children included, hold each allowed opcode exactly
+		/// once and no other opcode.
 		/// </summary>
 		private bool MustHaveOneAndOnlyOne(PopTreeList list, OpCode[] allowedCodes)
 		{
@@ -109,18 +108,20 @@ namespace NosePrintsScanner.SmellScanners
 			foreach (OpCode code in allowedCodes)
 			{
 				OpCode lookFor = code;
-				counts[lookFor] = 0;
+				counts[lookFor.ToString()] = 0;
 			}
 
+			bool onlyAllowed = true;
 			foreach (PopTree tree in list.PopTrees)
 			{
-				foreach(OpCode code in allowedCodes)
+				tree.Visit(delegate(PopTree node, PopTree parent)
 				{
-					OpCode lookFor = code;
-					if(tree._instruction.OpCode != lookFor) return false;
-					IncrementByOne(counts, lookFor.ToString());
-				}
+					string lookFor = node._instruction.OpCode.ToString();
+					if (!counts.Contains(lookFor)) onlyAllowed = false;
+					else IncrementByOne(counts, lookFor);
+				});
 			}
+			if (!onlyAllowed) return false;
 
 			// Make sure we only counted things once
 			foreach (OpCode code in allowedCodes)
@@ -144,10 +145,9 @@ namespace NosePrintsScanner.SmellScanners
 			
 				PopTreeList sec = PopTreeListBuilder.Construct(md,flow.Blocks[1]);
 				if (!MustHaveOneAndOnlyOne(sec, new OpCode[] {OpCodes.Ldloc_0, OpCodes.Ret} )) return false;
+				return true;
 			}
-			// Reached also when the block count or final opcode does not match, so that case
-			// returns true.
-			return true;
+			return false;
 		}
         
 		private bool ReturnNull(MethodDefinition md)
@@ -160,8 +160,9 @@ namespace NosePrintsScanner.SmellScanners
 			
 				PopTreeList sec = PopTreeListBuilder.Construct(md,flow.Blocks[1]);
 				if (!MustHaveOneAndOnlyOne(sec, new OpCode[] {OpCodes.Ldloc_0, OpCodes.Ret} )) return false;
+				return true;
 			}
-			return true;
+			return false;
 		}	
 	}
 }
