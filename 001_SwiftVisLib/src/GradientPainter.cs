@@ -98,7 +98,8 @@ namespace SwiftVisLib
 		{
 			GraphicsPath gp = new GraphicsPath();
 			Graphics g = mc.Graphics;
-			Rectangle r = mc.Rect;
+			// The clip's buffer starts at (0,0), whatever the clip's X and Y are.
+			Rectangle r = new Rectangle(0, 0, mc.Width, mc.Height);
 			gp.AddRectangle(r);
 			PathGradientBrush pgb = new PathGradientBrush(gp.PathPoints);
 			pgb.CenterColor = Color.Red;
