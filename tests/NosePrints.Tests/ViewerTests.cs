@@ -82,14 +82,19 @@ namespace NosePrints.Tests
 		}
 
 		[Fact]
-		public void NextButtonMovesTheStackToItsNextSmell()
+		public void StackButtonsStepThroughTheStackAndStopAtItsStart()
 		{
 			MainForm form = new MainForm(new[] { Sample.Scan().FullName });
 			AbstractStack stack = FindStack(form, typeof(LongParameterListSmell), true);
 			AbstractSmellMetric first = stack.Top();
+			MovieClip prev = stack.StackClip.Children[0].Children[0];
 			MovieClip next = stack.StackClip.Children[0].Children[1];
+			Click(form.PlayGround, prev, false);
+			Assert.Same(first, stack.Top());
 			Click(form.PlayGround, next, false);
 			Assert.NotSame(first, stack.Top());
+			Click(form.PlayGround, prev, false);
+			Assert.Same(first, stack.Top());
 		}
 
 		[Fact]
