@@ -270,19 +270,17 @@ namespace NosePrintsViz
 		}
 
 		/// <summary>
-		/// Panel area minus the edge spacing, divided by one entry's footprint. At 1000 by 800,
-		/// that is 800000 minus 36000, divided by 410 times 76, which gives 24.
+		/// The whole columns that fit across Width times the whole rows that fit down the page above
+		/// the 32 pixel button strip, as Render.Space lays them: after the first spacing, each entry
+		/// takes its size plus one spacing. At 1000 by 800, that is 1000 / 410 = 2 columns times
+		/// 768 / 76 = 10 rows, which gives 20.
 		/// </summary>
 		private int ItemsPerPage()
 		{
-			int total = Width * Height;
-			int wastes = ENTITY_SPACING_X * Width * 2 + ENTITY_SPACING_Y * Height * 2;
+			int columns = Width / (ENTITY_WIDTH + ENTITY_SPACING_X);
+			int rows = (Height - 32) / (ENTITY_HEIGHT + ENTITY_SPACING_Y);
 
-			total -= wastes;
-
-			int entitysize = (ENTITY_WIDTH + ENTITY_SPACING_X) * (ENTITY_HEIGHT + ENTITY_SPACING_Y);
-
-			return total / entitysize;
+			return columns * rows;
 		}
 
 		/// <summary>

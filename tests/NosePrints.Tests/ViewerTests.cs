@@ -111,6 +111,9 @@ namespace NosePrints.Tests
 			Click(form.PlayGround, prevPage, false);
 			Assert.True(clips[0].Visible);
 			Assert.False(clips[1].Visible);
+			for (int page = 0; page < clips.Count - 2; page++)
+				foreach (MovieClip stack in clips[page].Children)
+					Assert.True(stack.X + stack.Width <= form.PlayGround.Width && stack.Y + stack.Height <= form.PlayGround.Height - 32);
 		}
 
 		[Fact]
