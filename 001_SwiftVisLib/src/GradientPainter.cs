@@ -22,6 +22,7 @@ namespace SwiftVisLib
 			pgb.SurroundColors = new Color[]{Color.DarkGreen};
 			g.FillEllipse(pgb, -10, -10, 20, 20);
 			pgb.Dispose();
+			gp.Dispose();
 		}
 
 		public static LinearGradientBrush CreateLinearBrush(Rectangle rect)
@@ -56,6 +57,7 @@ namespace SwiftVisLib
 			g.FillEllipse(pgb, 0, 0, 1, 1);
 			g.EndContainer(gc);
 			pgb.Dispose();
+			gp.Dispose();
 		}
 
 		public static void LinearRectangleFill(MovieClip mc)
@@ -63,9 +65,9 @@ namespace SwiftVisLib
 
 		public static void LinearRectangleFill(MovieClip mc, Color[] blendColors, float[] blendPositions, bool border)
 		{
-			// The brush built here is passed along, but the overload below builds and fills with
-			// its own brush instead.
-			LinearRectangleFill(mc, CreateLinearBrush(mc.Rect), blendColors, blendPositions, border);
+			// The brush spans the clip's buffer, which starts at (0,0) whatever the clip's X and Y are.
+			using (LinearGradientBrush brush = CreateLinearBrush(new Rectangle(0, 0, mc.Width, mc.Height)))
+				LinearRectangleFill(mc, brush, blendColors, blendPositions, border);
 		}
 
 		public static void LinearRectangleFill(MovieClip mc, LinearGradientBrush brush,
@@ -73,9 +75,9 @@ namespace SwiftVisLib
 		{
 			Graphics g = mc.Graphics;
 			// Uses a rectangle at the origin because the clip's buffer starts at (0,0), whatever
-			// the clip's X and Y are.
+			// the clip's X and Y are. The caller's brush fills it and stays the caller's to dispose.
 			Rectangle r = new Rectangle(0, 0, mc.Width, mc.Height);
-			LinearGradientBrush lgb = CreateLinearBrush(r);
+			LinearGradientBrush lgb = brush;
 			ColorBlend cb = new ColorBlend();
 			// ColorBlend needs Colors and Positions of equal length, with positions running from 0
 			// to 1; otherwise setting InterpolationColors throws.
@@ -91,7 +93,6 @@ namespace SwiftVisLib
 				g.DrawRectangle(pen, new Rectangle(0, 0, r.Width - 1, r.Height - 1));
 				pen.Dispose();
 			}
-			lgb.Dispose();
 		}
 
 		public static void SetSigmaBellShapeExample(MovieClip mc)
@@ -107,6 +108,8 @@ namespace SwiftVisLib
 			pgb.SurroundColors = colors;
 			pgb.SetSigmaBellShape(0.5F,1.0F);
 			g.FillRectangle(pgb, r);
+			pgb.Dispose();
+			gp.Dispose();
 		}
 
 	}

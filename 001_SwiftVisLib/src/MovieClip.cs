@@ -9,7 +9,8 @@ namespace SwiftVisLib
 {
 	/// <summary>
 	/// A drawing surface with its own bitmap buffer, nested children, depth ordering and mouse
-	/// routing; only the clip passed to Attach receives the control's mouse input.
+	/// routing; the clip passed to Attach takes the control's mouse input and raises each event on
+	/// the clip under the pointer.
 	/// </summary>
 	public class MovieClip : Component
 	{
@@ -247,13 +248,14 @@ namespace SwiftVisLib
 		
 		public void AlignedString(String s, Brush brush, StringAlignment align)
 		{
-			StringFormat sf = new StringFormat();
-			sf.Alignment = align;
-			sf.LineAlignment = align;
-			Font f = new Font("Times",8);
-			// The text box is the scaled size, though Render also applies the scale when drawing
-			// the buffer.
-			Graphics.DrawString(s, f, brush,(RectangleF)(new Rectangle(0,0,(int)(Width * Xscale),(int)(Height*Yscale))), sf);
+			using (StringFormat sf = new StringFormat())
+			using (Font f = new Font("Times",8))
+			{
+				sf.Alignment = align;
+				sf.LineAlignment = align;
+				// The text box is the buffer's own size; Render applies the scale when drawing it.
+				Graphics.DrawString(s, f, brush,(RectangleF)(new Rectangle(0,0,Width,Height)), sf);
+			}
 		}
 		
 		public void Attach(Control parent)
@@ -296,14 +298,16 @@ namespace SwiftVisLib
 		
 		protected override void Dispose(bool disposing)
 		{
-			Graphics.Dispose();
+			if (m_graphics != null) m_graphics.Dispose();
+			if (m_buffer != null) m_buffer.Dispose();
+			base.Dispose(disposing);
 		}
 
 		protected MovieClip GetChildFromPoint(Point p)
 		{
-			Matrix mat = new Matrix();
 			// Starts hit testing from an identity matrix with this clip's own scale factors.
-			return GetChildFromPoint(p, mat, Xscale, Yscale);
+			using (Matrix mat = new Matrix())
+				return GetChildFromPoint(p, mat, Xscale, Yscale);
 		}
 		
 		protected MovieClip GetChildFromPoint(Point p, Matrix mat, float sx, float sy)
@@ -343,9 +347,11 @@ namespace SwiftVisLib
 				// Children's rectangles are relative to this clip, so the matrix moves to this
 				// clip's origin before testing them.
 				mat.Translate(X, Y);
-				// Children are tested in list order rather than drawing order, so with overlapping
-				// clips the first added wins, not the one drawn on top.
-				foreach (MovieClip mc in Children)
+				// Children are tested from the top of the drawing order down, so with overlapping
+				// clips the one drawn on top wins.
+				ArrayList order = GetDrawingOrder();
+				order.Reverse();
+				foreach (MovieClip mc in order)
 				{
 					// pass along the scaling factors
 					MovieClip clip = mc.GetChildFromPoint(p, mat, mc.Xscale, mc.Yscale);
@@ -401,25 +407,28 @@ namespace SwiftVisLib
 		
 		protected void Handle_MouseClick(Object sender, EventArgs die)
 		{
-			// Holds the arguments saved by the last MouseDown; a Click with no earlier MouseDown
-			// would make e null.
+			// Holds the arguments saved by the last MouseDown; a Click with no earlier MouseDown,
+			// such as one from the keyboard, has no point and goes to no clip.
 			MouseEventArgs e = m_eventArgForClick;
+			if (e == null)
+				return;
 			Point p = new Point(e.X, e.Y);
 			MovieClip mc = GetChildFromPoint(p);
 			if (mc != null)
 			{
-				// The event passed is the root's own MouseClick, not the hit clip's, with the hit
-				// clip as sender.
-				mc.SendMouseDelegate(MouseClick, mc, e);
+				mc.SendMouseDelegate(mc.MouseClick, mc, e);
 			}
 		}
 		
 		void Handle_MouseDoubleClick(Object sender, EventArgs die)
 		{
 			MouseEventArgs e = m_eventArgForClick;
-			if (MouseDoubleClick != null)
+			if (e == null)
+				return;
+			MovieClip mc = GetChildFromPoint(new Point(e.X, e.Y));
+			if (mc != null)
 			{
-				MouseDoubleClick(this, e);
+				mc.SendMouseDelegate(mc.MouseDoubleClick, mc, e);
 			}
 		}
 		
@@ -433,7 +442,7 @@ namespace SwiftVisLib
 			MovieClip mc = GetChildFromPoint(p);
 			if (mc != null)
 			{
-				mc.SendMouseDelegate(MouseDown, mc, e);
+				mc.SendMouseDelegate(mc.MouseDown, mc, e);
 			}
 		}
 		
@@ -470,31 +479,32 @@ namespace SwiftVisLib
 		void Handle_MouseUp(Object sender, MouseEventArgs e)
 		{
 			m_isMouseDown = false;
-			// The previous position is overwritten before the release event is built, so its
-			// DeltaX and DeltaY are always zero.
-			m_prevMouseX = e.X;
-			m_prevMouseY = e.Y;
 			Point p = new Point(e.X, e.Y);
 			MovieClip mc = GetChildFromPoint(p);
 			if (mc != null)
 			{
+				// The release carries the movement since the previous mouse event.
 				if (m_didDrag)
 				{
-					mc.SendMouseMoveDelegate(MouseRelease,mc,
+					mc.SendMouseMoveDelegate(mc.MouseRelease,mc,
 						new MouseMoveEventArgs(e.X, e.Y, m_prevMouseX, m_prevMouseY));
 					m_didDrag = false;
 				}
-				mc.SendMouseDelegate(MouseUp, mc, e);
+				mc.SendMouseDelegate(mc.MouseUp, mc, e);
 			}
+			m_prevMouseX = e.X;
+			m_prevMouseY = e.Y;
 		}
 		
 		public bool HitTest(Point mousePosition, Matrix mat)
 		{
 			// Tests m_rect, which holds this clip's position in its parent's coordinates, so the
 			// matrix must already hold the parent chain's transform.
-			Region r = new Region(m_rect);
-			r.Transform(mat);
-			return r.IsVisible(mousePosition);
+			using (Region r = new Region(m_rect))
+			{
+				r.Transform(mat);
+				return r.IsVisible(mousePosition);
+			}
 		}
 		
 		public void LeftString(String s, Brush brush)
@@ -606,7 +616,10 @@ namespace SwiftVisLib
 		public void Update()
 		{
 			// Rebuilding the Graphics throws away any transform or clipping a caller set on it,
-			// and the old Graphics object can no longer be used.
+			// and the old Graphics object can no longer be used. A clip made without a size has
+			// no buffer to draw on.
+			if (m_buffer == null)
+				return;
 			m_graphics.Dispose();
 			m_graphics = Graphics.FromImage(m_buffer);
 			m_graphics.SmoothingMode = SmoothingMode.AntiAlias;

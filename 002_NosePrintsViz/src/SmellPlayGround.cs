@@ -84,6 +84,10 @@ namespace NosePrintsViz
 
 			Hashtable saver = new Hashtable();
 
+			if ( m_backBrush != null )
+			{
+				m_backBrush.Dispose();
+			}
 			m_backBrush = new SolidBrush( Color.FromArgb( 60, 60, 60 ) );
 
 			foreach ( String smellType in view.Keys )
@@ -166,6 +170,23 @@ namespace NosePrintsViz
 
 			prev.Object = "prevPage";
 			next.Object = "nextPage";
+			Listen( m_panelClip );
+		}
+
+		/// <summary>
+		/// Each clip raises its own mouse events, so every clip of the tree gets the panel's
+		/// handlers; each is taken off first, so that a clip met again keeps one of each.
+		/// </summary>
+		private void Listen( MovieClip clip )
+		{
+			clip.MouseClick -= new MouseEventHandler( PanelClip_MouseClick );
+			clip.MouseClick += new MouseEventHandler( PanelClip_MouseClick );
+			clip.MouseDoubleClick -= new MouseEventHandler( PanelClip_MouseDoubleClick );
+			clip.MouseDoubleClick += new MouseEventHandler( PanelClip_MouseDoubleClick );
+			foreach ( MovieClip child in clip.Children )
+			{
+				Listen( child );
+			}
 		}
 
 		/// <summary>
@@ -198,6 +219,8 @@ namespace NosePrintsViz
 			{
 				TurnPage( tag == "nextPage" ? 1 : -1 );
 			}
+			// Prev and Next draw the stack's smell into new clips.
+			Listen( m_panelClip );
 			Invalidate();
 		}
 
@@ -290,6 +313,10 @@ namespace NosePrintsViz
 		{
 			m_panelClip.Graphics.FillRectangle( Brushes.Black, m_panelClip.Rect );
 
+			if ( m_backBrush != null )
+			{
+				m_backBrush.Dispose();
+			}
 			m_backBrush = new SolidBrush( Color.FromArgb( 60, 60, 60 ) );
 
 			Draw( new MessageChain() );
