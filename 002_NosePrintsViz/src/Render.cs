@@ -10,17 +10,19 @@ namespace NosePrintsViz
     static class Render
     {
         /// <summary>
-        /// The alignment is applied both across and down; the rectangle is the clip size times its
-        /// scale, so width 100 at Xscale 2 gives 200.
+        /// The alignment is applied both across and down; the rectangle is the clip's own buffer,
+        /// which Render scales when it draws the clip.
         /// </summary>
         public static void AlignedString(MovieClip mc, string s, Brush brush, System.Drawing.StringAlignment align, float size)
         {
-            StringFormat format = new StringFormat();
-            format.Alignment = align;
-            format.LineAlignment = align;
+            using (StringFormat format = new StringFormat())
+            using (Font font = new Font("Times", size))
+            {
+                format.Alignment = align;
+                format.LineAlignment = align;
 
-            Font font = new Font("Times", size);
-            mc.Graphics.DrawString(s, font, brush, new Rectangle(0, 0, (int)(mc.Width * mc.Xscale), (int)(mc.Height * mc.Yscale)), format);
+                mc.Graphics.DrawString(s, font, brush, new Rectangle(0, 0, mc.Width, mc.Height), format);
+            }
         }
 
         public static void AlignedString(MovieClip mc, string s, Brush brush, System.Drawing.StringAlignment align)

@@ -30,6 +30,19 @@ namespace NosePrints.Tests
 		}
 
 		[Fact]
+		public void DataClassDrawsTheMethodsAfterASecondColumnOfVariables()
+		{
+			MovieClip page = new MovieClip(0, 0, new System.Drawing.Size(400, 66));
+			DataClassSmell data = new DataClassSmell();
+			data.Name = "Wide";
+			data.Variables = 200;
+			new NosePrintsViz.Smells.DataClass().Draw(page, data, 0, 0, 350, 50);
+			// DataClass: the variables, their second column, then the methods after both.
+			MovieClipList box = page.Children[0].Children[0].Children;
+			Assert.Equal(box[1].X + box[1].Width, box[2].X);
+		}
+
+		[Fact]
 		public void EachDetailViewListsItsMetricAndDropsThePreviousRows()
 		{
 			FeatureEnvySmell envy = new FeatureEnvySmell();
@@ -50,6 +63,8 @@ namespace NosePrints.Tests
 			Assert.Equal("12", ShowTwice(new LargeClassSmell(), large));
 			Assert.Equal("Forward()|Own()", ShowTwice(new MiddleManSmell(), middle));
 			Assert.Equal("Walker", ShowTwice(new MessageChainSmell(), chain));
+			AbstractDetailedView chainView = AbstractDetailedViewFactory.GetDetailedView(chain);
+			Assert.Equal(1, chainView.tableLayoutPanel1.GetColumn(chainView.tableLayoutPanel1.Controls[0]));
 		}
 
 		/// <summary>

@@ -15,7 +15,7 @@ namespace NosePrintsViz.DetailedViews
             dt.Columns.Add("Classes", typeof(string) );
             PrepareDataGridView(klasses, dt);
 
-            this.tableLayoutPanel1.SetColumn(this.klasses, 2);
+            this.tableLayoutPanel1.SetColumn(this.klasses, 1);
             this.tableLayoutPanel1.Controls.Add(klasses);
         }
 

@@ -102,7 +102,7 @@ namespace NosePrintsViz.Smells
 
 		protected void DrawRatioBar( MovieClip parent, Brush brush, int filled )
 		{
-			parent.Graphics.FillRectangle( brush, parent.Width - filled + 1, 0, filled - 1, parent.Width - 1 );
+			parent.Graphics.FillRectangle( brush, parent.Width - filled + 1, 0, filled - 1, parent.Height - 1 );
 		}
 
 		protected void DrawDot( MovieClip parent, Brush brush )

@@ -25,16 +25,19 @@ namespace NosePrintsViz.Smells
                 descColWidths = w / 4;
 
             MovieClip varsmc = smallmc.CreateSubMovieClip(0, 0, descColWidths, rowHeights - (rowHeights / 3));
+            // The last column of variables, which the methods follow.
+            MovieClip lastvarsmc = varsmc;
 
-            // Above 144 variables, the dots split into a column of 162 and a second column for the
+            // Above 162 variables, the dots split into a column of 162 and a second column for the
             // rest (200 gives 162 and 38). Form variables are not coloured apart here.
-            if (d.Variables > 144)
+            if (d.Variables > 162)
             {
                 SmallDots(varsmc, 162, Brushes.DarkRed, 1);
 
                 MovieClip varSecondRowmc = smallmc.CreateSubMovieClip(0, 0, descColWidths, rowHeights - (rowHeights / 3));
                 SmallDots(varSecondRowmc, d.Variables - 162, Brushes.DarkRed, 1);
                 Render.After(varsmc, varSecondRowmc);
+                lastvarsmc = varSecondRowmc;
             }
             else
             {
@@ -73,8 +76,9 @@ namespace NosePrintsViz.Smells
             MovieClip mcLabel = clip.CreateSubMovieClip(0, 5, w / 2, h / 4);
             mcLabel.LeftString("Importable methods:", Brushes.DarkGray);
 
-            // varsmc stays at X 0 and is w/4 wide, so the methods start w/4 to its right.
-            Render.After(varsmc, methodsmc);
+            // varsmc stays at X 0 and is w/4 wide, so the methods start w/4 to its right, or w/2
+            // after a second column of variables.
+            Render.After(lastvarsmc, methodsmc);
             Render.Below(methodsmc, namemc);
             Render.After(smallmc, extmc);
             Render.After(smallmc, mcLabel);

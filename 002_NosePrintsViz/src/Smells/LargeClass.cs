@@ -20,8 +20,8 @@ namespace NosePrintsViz.Smells
 			DrawSquare( bounding, m_mainPen );
 			MovieClip bars = bounding.CreateSubMovieClip( 0, 0, bounding.Width, bounding.Height / 2 );
 			// Each count becomes (count - min) / max * h + METHOD_HEIGHT. With counts 2 and 10 and
-			// h of 25, that gives 4 and 24. The smallest count always gets METHOD_HEIGHT pixels.
-			// An empty list comes back unchanged.
+			// h of 25, that gives 4 and 24. The smallest count always gets METHOD_HEIGHT pixels,
+			// and so do all counts when the largest is 0. An empty list comes back unchanged.
 			ArrayList counts = Normalize( metric.MethodCounts, h / 2 );
 			for ( int ii = 0; ii < counts.Count; ++ii )
 			{
@@ -52,7 +52,7 @@ namespace NosePrintsViz.Smells
 			ArrayList newCounts = new ArrayList();
 			for ( int ii = 0; ii < counts.Count; ++ii )
 			{
-				double normed = ( (int) counts[ii] - min ) / max;
+				double normed = max == 0 ? 0 : ( (int) counts[ii] - min ) / max;
 				newCounts.Add( (int)( normed * h ) + METHOD_HEIGHT );
 			}
 			return newCounts;
