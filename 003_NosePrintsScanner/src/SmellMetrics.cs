@@ -91,7 +91,8 @@ namespace NosePrintsScanner {
 			return Name;
 		}
 
-		private ArrayList parameters = new ArrayList();
+		// Public, as the serializer writes and reads back fields only.
+		public ArrayList parameters = new ArrayList();
 	}
 
 	public class PrimitiveObessionSmell : AbstractSmellMetric {

@@ -1,5 +1,9 @@
+using System;
 using System.Collections;
+using CILFlow;
+using Mono.Cecil;
 using NosePrintsScanner;
+using NosePrintsScanner.SmellScanners;
 using Xunit;
 
 namespace NosePrints.Tests
@@ -43,6 +47,7 @@ namespace NosePrints.Tests
 			LongParameterListSmell paint = (LongParameterListSmell)Sample.Load("LongParameterList")["SmellSample.Painter.Paint"];
 			Assert.Equal(3, paint.MinParameters);
 			Assert.Equal(4, paint.MaxParameters);
+			Assert.Equal(new ArrayList { 3, 4 }, paint.Parameters);
 		}
 
 		[Fact]
@@ -78,6 +83,22 @@ namespace NosePrints.Tests
 			Assert.Equal(4, deep.Length);
 			Assert.Equal(2, deep.MarkIndices.Count);
 			Assert.True(deep.MarkIndices.Contains(7) && deep.MarkIndices.Contains(9));
+		}
+
+		[Fact]
+		public void LongMethodGraphWritesOperandsAndArgumentsInSourceOrder()
+		{
+			MethodDefinition md = null;
+			foreach (TypeDefinition type in AssemblyDefinition.ReadAssembly(typeof(ScannerRuleTests).Assembly.Location).MainModule.Types)
+				foreach (MethodDefinition m in type.Methods)
+					if (m.Name == "Judge") md = m;
+			string dot = new LongMethodScanner().XToDot(md, CILMethodBlockConstructor.ConstructFlow(md));
+			Assert.Contains("Max(a,ldc.i4.1) cgt a ceq o is typeof(System.String) cgt.un ldnull;", dot);
+		}
+
+		private static bool Judge(object o, int a)
+		{
+			return Math.Max(a, 1) > a == o is string;
 		}
 
 		[Fact]

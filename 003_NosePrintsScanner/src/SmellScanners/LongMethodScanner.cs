@@ -76,14 +76,15 @@ namespace NosePrintsScanner.SmellScanners
 		
 		private string FormatBooleanBinaryOperator(PopTree op, MethodDefinition md)
 		{
-			// The IL opcode name is used as the operator text, for example " ceq ".
+			// The IL opcode name is used as the operator text, for example " ceq ". The pops run in
+			// reverse, so [1] is the left operand.
 			string code_op = " " + op._instruction.OpCode.Name + " ";
-			return FormatStatement((PopTree)op._PopList[0],md) + code_op + FormatStatement((PopTree) op._PopList[1],md);
+			return FormatStatement((PopTree)op._PopList[1],md) + code_op + FormatStatement((PopTree) op._PopList[0],md);
 		}
 		
 		private string FormatIsInst(PopTree op, MethodDefinition md) 
 		{
-			return "is typeof(" + GetEntity(md,op._instruction)  + ")";
+			return FormatStatement((PopTree)op._PopList[0],md) + " is typeof(" + GetEntity(md,op._instruction)  + ")";
 		}
 		
 		private string FormatBooleanUnaryOperator(PopTree op, MethodDefinition md)
@@ -200,13 +201,13 @@ namespace NosePrintsScanner.SmellScanners
 		private string FormatCallArgs(PopTree call, MethodReference mr, MethodDefinition md, string stat, int count)
 		{
 			// The count of pops decides whether arguments exist, while the count passed in decides
-			// how many are printed.
+			// how many are printed. The pops run in reverse, so the first argument is at count - 1.
 			if (call._PopList.Count > 0)
 			{
 				string[] args = new string[count];
 				for (int i = 0; i < count; i++)
 				{
-					args[i] = FormatStatement((PopTree)call._PopList[i],md);
+					args[i] = FormatStatement((PopTree)call._PopList[count - 1 - i],md);
 				}
 				stat += string.Join(",",args);
 			}
