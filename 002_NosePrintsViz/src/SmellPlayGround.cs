@@ -175,7 +175,8 @@ namespace NosePrintsViz
 
 		/// <summary>
 		/// Each clip raises its own mouse events, so every clip of the tree gets the panel's
-		/// handlers; each is taken off first, so that a clip met again keeps one of each.
+		/// handlers; each is taken off first, so that a clip met again keeps one of each. Prev and
+		/// Next draw the smell into new clips of the stack's clip, the button bar's parent.
 		/// </summary>
 		private void Listen( MovieClip clip )
 		{
@@ -210,17 +211,17 @@ namespace NosePrintsViz
 			else if ( tag == "prev" )
 			{
 				((AbstractStack)mc.Parent.Object).Prev();
+				Listen( mc.Parent.Parent );
 			}
 			else if ( tag == "next" )
 			{
 				((AbstractStack)mc.Parent.Object).Next();
+				Listen( mc.Parent.Parent );
 			}
 			else if ( tag == "prevPage" || tag == "nextPage" )
 			{
 				TurnPage( tag == "nextPage" ? 1 : -1 );
 			}
-			// Prev and Next draw the stack's smell into new clips.
-			Listen( m_panelClip );
 			Invalidate();
 		}
 
