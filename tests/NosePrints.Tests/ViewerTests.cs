@@ -30,7 +30,7 @@ namespace NosePrints.Tests
 		}
 
 		[Fact]
-		public void DataClassDrawsTheMethodsAfterASecondColumnOfVariables()
+		public void RenderersDrawAWideDataClassAndALargeClassOfEmptyMethods()
 		{
 			MovieClip page = new MovieClip(0, 0, new System.Drawing.Size(400, 66));
 			DataClassSmell data = new DataClassSmell();
@@ -40,6 +40,14 @@ namespace NosePrints.Tests
 			// DataClass: the variables, their second column, then the methods after both.
 			MovieClipList box = page.Children[0].Children[0].Children;
 			Assert.Equal(box[1].X + box[1].Width, box[2].X);
+
+			// LargeClass: methods that are all empty each get the shortest bar.
+			LargeClassSmell large = new LargeClassSmell();
+			large.MethodCounts.Add(0);
+			large.MethodCounts.Add(0);
+			new NosePrintsViz.Smells.LargeClass().Draw(page, large, 0, 0, 300, 50);
+			foreach (MovieClip bar in page.Children[1].Children[0].Children[0].Children)
+				Assert.Equal(NosePrintsViz.Smells.AbstractSmell.METHOD_HEIGHT, bar.Width);
 		}
 
 		[Fact]
