@@ -82,7 +82,7 @@ namespace NosePrintsViz
 			m_metricTable = new Hashtable();
 			m_stacks = new ArrayList();
 
-			Hashtable saver = new Hashtable();
+			Hashtable renderers = new Hashtable();
 
 			if ( m_backBrush != null )
 			{
@@ -113,7 +113,7 @@ namespace NosePrintsViz
 					list.Add( metricInfo );
 
 					// One renderer per smell type, shared by all of that type's groups.
-					saver[stackProp] = s;
+					renderers[stackProp] = s;
 				}
 			}
 
@@ -146,7 +146,7 @@ namespace NosePrintsViz
 
 				metricsList = AbstractSmellMetric.OrderBy( ts );
 
-				AbstractSmell smell = (AbstractSmell)saver[entry];
+				AbstractSmell smell = (AbstractSmell)renderers[entry];
 
 				GatherStack s = new GatherStack();
 				s.Init( metricsList );

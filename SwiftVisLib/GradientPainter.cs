@@ -10,7 +10,7 @@ namespace SwiftVisLib
 	public class GradientPainter
 	{
 	
-		public static void BBB(MovieClip mc)
+		public static void FillGreenSphereAtOrigin(MovieClip mc)
 		{
 			Graphics g = mc.Graphics;
 			GraphicsPath gp = new GraphicsPath();

@@ -405,7 +405,7 @@ namespace SwiftVisLib
 			return null;
 		}
 		
-		protected void Handle_MouseClick(Object sender, EventArgs die)
+		protected void Handle_MouseClick(Object sender, EventArgs args)
 		{
 			// Holds the arguments saved by the last MouseDown; a Click with no earlier MouseDown,
 			// such as one from the keyboard, has no point and goes to no clip.
@@ -420,7 +420,7 @@ namespace SwiftVisLib
 			}
 		}
 		
-		void Handle_MouseDoubleClick(Object sender, EventArgs die)
+		void Handle_MouseDoubleClick(Object sender, EventArgs args)
 		{
 			MouseEventArgs e = m_eventArgForClick;
 			if (e == null)

@@ -251,7 +251,7 @@ namespace NosePrintsScanner.SmellScanners
 		
 		private void OutputDotFile(MethodDefinition md, CILFlowGraph flow)
 		{
-			string result = XToDot(md,flow);
+			string result = FlowToDot(md,flow);
 			ToDot(md,result);
 		}
 		
@@ -272,7 +272,7 @@ namespace NosePrintsScanner.SmellScanners
 			return sb.ToString();
 		}
 
-		public string XToDot(MethodDefinition md, CILFlowGraph flow) 
+		public string FlowToDot(MethodDefinition md, CILFlowGraph flow) 
 		{
 			StringBuilder sb = new StringBuilder();
 			sb.AppendLine("digraph G {");

@@ -23,10 +23,10 @@ namespace NosePrintsScanner.SmellScanners {
 		}
 
 		public override void OnMethodBody(MethodBody body) {
-			MoveYourBody(body.Method);
+			CollectChains(body.Method);
 		}
 
-		private void MoveYourBody(MethodDefinition md) {
+		private void CollectChains(MethodDefinition md) {
 			CILFlowGraph flow = CILMethodBlockConstructor.ConstructFlow(md);
 			foreach (CILInstructionBlock block in flow.Blocks) {
 				PopTreeList pl = PopTreeListBuilder.Construct(md, block);

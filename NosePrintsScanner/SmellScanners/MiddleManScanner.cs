@@ -76,10 +76,10 @@ namespace NosePrintsScanner.SmellScanners {
 				m_classes[type.FullName] = mms;
 		}
 
-		private ArrayList Names(ArrayList strings) {
+		private ArrayList Names(ArrayList types) {
 			Hashtable ht = new Hashtable();
 
-			foreach (TypeReference tr in strings) {
+			foreach (TypeReference tr in types) {
 				ht[tr.FullName] = tr.FullName;
 			}
 

@@ -110,7 +110,7 @@ namespace NosePrintsScanner.SmellScanners
 		{
 			// If we are a subclass of the type we are member of 
 			// or if we are member of type then the member access is valid. 
-			if (md.DeclaringType == type ||IsDescedent(type, md.DeclaringType as TypeDefinition))
+			if (md.DeclaringType == type ||IsDescendant(type, md.DeclaringType as TypeDefinition))
 			{ 
 				MemberReference mr = entity as MemberReference;
 				if (mr != null)
@@ -147,7 +147,7 @@ namespace NosePrintsScanner.SmellScanners
 				// Thus when collecting coupling metrics you should exclude system classes
 				return includeSystem;
 			};
-			return  (type != md.DeclaringType && !IsDescedent(type, md.DeclaringType as TypeDefinition));
+			return  (type != md.DeclaringType && !IsDescendant(type, md.DeclaringType as TypeDefinition));
 		}
 		
 		/// <summary>
@@ -155,12 +155,12 @@ namespace NosePrintsScanner.SmellScanners
 		/// another module, so ancestors beyond it are never found. Throws if the child is not a
 		/// TypeDefinition.
 		/// </summary>
-		protected bool IsDescedent(TypeReference paternalTest, TypeDefinition bastardChild)
+		protected bool IsDescendant(TypeReference ancestor, TypeDefinition child)
 		{
-			TypeDefinition parent = bastardChild.BaseType as TypeDefinition;
+			TypeDefinition parent = child.BaseType as TypeDefinition;
 			while (parent != null)
 			{
-				if (parent == paternalTest) return true;
+				if (parent == ancestor) return true;
 				parent = parent.BaseType as TypeDefinition;
 			}
 

@@ -23,7 +23,7 @@ namespace NosePrintsViz.Smells
             MovieClip namemc = clip.CreateSubMovieClip(0, 0, w / 2, h);
             namemc.CenteredString(l.Name, m_textBrush);
 
-            // Paramters
+            // Parameters
 
             int paramXPadding = 7;
             // The container gets the remaining width minus the padding kept for the "(".

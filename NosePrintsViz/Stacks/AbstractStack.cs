@@ -44,7 +44,7 @@ namespace NosePrintsViz.Stacks
         /// Index into m_smellstack; Init does not reset it.
         /// </summary>
         int m_counter = 0;
-        protected int hack_lastI = 0;
+        protected int m_lastOffset = 0;
 
         private Pen m_arrow = null;
 
@@ -77,7 +77,7 @@ namespace NosePrintsViz.Stacks
             }
 
             // Redraws at the x offset saved by the last DoDraw, in a 350 x 50 area.
-            m_render.Draw(StackClip, Top(), hack_lastI, 0, 350, 50);
+            m_render.Draw(StackClip, Top(), m_lastOffset, 0, 350, 50);
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace NosePrintsViz.Stacks
                 m_counter = (m_smellstack.Count == 0) ? 0 : m_smellstack.Count - 1;
             }
 
-            m_render.Draw(StackClip, Top(), hack_lastI, 0, 350, 50);
+            m_render.Draw(StackClip, Top(), m_lastOffset, 0, 350, 50);
         }
     }
 }

@@ -68,7 +68,7 @@ namespace NosePrintsViz.Stacks
             render.Draw(stackmc, Top(), i, 0, 350, 50);
 
             // Saved so that Prev and Next redraw at the same offset.
-            hack_lastI = i;
+            m_lastOffset = i;
         }
 
         static string InitPath()

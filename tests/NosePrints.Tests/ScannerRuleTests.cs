@@ -92,7 +92,7 @@ namespace NosePrints.Tests
 			foreach (TypeDefinition type in AssemblyDefinition.ReadAssembly(typeof(ScannerRuleTests).Assembly.Location).MainModule.Types)
 				foreach (MethodDefinition m in type.Methods)
 					if (m.Name == "Judge") md = m;
-			string dot = new LongMethodScanner().XToDot(md, CILMethodBlockConstructor.ConstructFlow(md));
+			string dot = new LongMethodScanner().FlowToDot(md, CILMethodBlockConstructor.ConstructFlow(md));
 			Assert.Contains("Max(a,ldc.i4.1) cgt a ceq o is typeof(System.String) cgt.un ldnull;", dot);
 		}
 
