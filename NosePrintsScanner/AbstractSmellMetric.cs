@@ -11,13 +11,11 @@ namespace NosePrintsScanner {
 
 		public static object LoadAnalysis(string path, string smellName)
 		{
-			SerializeHelper sz = new SerializeHelper();
-			return sz.DeSerialize(path);
+			return new SerializeHelper().DeSerialize(path);
 		}
 
 		public static ArrayList OrderBy(Hashtable metrics) {
-			ArrayList al = new ArrayList(metrics.Values);
-			return OrderBy(al);
+			return OrderBy(new ArrayList(metrics.Values));
 		}
 
 		/// <summary>

@@ -18,7 +18,6 @@ namespace NosePrintsScanner {
 				else
 					return ((MethodReference)pd.Method).DeclaringType;
 			} else if (subject is VariableDefinition) {
-				VariableDefinition vd = (VariableDefinition)subject;
 				return md.DeclaringType;
 			} else if (subject is MemberReference) {
 				MemberReference imr = (MemberReference)subject;

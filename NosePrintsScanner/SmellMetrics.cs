@@ -35,7 +35,7 @@ namespace NosePrintsScanner {
 		private double Ratio(DataClassSmell smell) {
 			if (smell.Methods == 0)
 				return 0;
-			return (double)smell.Variables / (double)smell.Methods;
+			return (double)smell.Variables / smell.Methods;
 		}
 
 		public override int Compare(object x, object y) {

@@ -92,12 +92,7 @@ namespace NosePrintsViz
 
 			foreach ( String smellType in view.Keys )
 			{
-				AbstractSmell s = null;
-
-				s = SmellFactory.GetSmellRender( smellType );
-
-				int SMELL_WIDTH = s.PreferredSize.Width;
-				int SMELL_HEIGHT = s.PreferredSize.Height;
+				AbstractSmell s = SmellFactory.GetSmellRender( smellType );
 
 				ArrayList metrics = (ArrayList)view[smellType];
 				foreach( AbstractSmellMetric metricInfo in metrics )
@@ -133,7 +128,7 @@ namespace NosePrintsViz
 				// new hidden page is then started, so only the first page shows.
 				if ( current >= itemsPerPage )
 				{
-					Render.Space( 10, 10, m_panelClip.Children[(m_panelClip.Children as ArrayList).Count - 1].Children, Width );
+					Render.Space( ENTITY_SPACING_X, ENTITY_SPACING_Y, m_panelClip.Children[m_panelClip.Children.Count - 1].Children, Width );
 					current = 0;
 					slider = m_panelClip.CreateSubMovieClip( 0, 0, Width, Height - 32 );
 					slider.Visible = false;
@@ -141,10 +136,7 @@ namespace NosePrintsViz
 
 				++current;
 
-				ArrayList ts = (ArrayList)m_metricTable[entry];
-				ArrayList metricsList = ts;
-
-				metricsList = AbstractSmellMetric.OrderBy( ts );
+				ArrayList metricsList = AbstractSmellMetric.OrderBy( (ArrayList)m_metricTable[entry] );
 
 				AbstractSmell smell = (AbstractSmell)renderers[entry];
 
@@ -157,7 +149,7 @@ namespace NosePrintsViz
 
 			// The loop spaces a page only when it starts the next one, so the final page is spaced
 			// here.
-			Render.Space( 10, 10, m_panelClip.Children[(m_panelClip.Children as ArrayList).Count - 1].Children, Width );
+			Render.Space( ENTITY_SPACING_X, ENTITY_SPACING_Y, m_panelClip.Children[m_panelClip.Children.Count - 1].Children, Width );
 
 			m_panelClip.Graphics.DrawLine( System.Drawing.Pens.Black, 0, 0, m_panelClip.Width, 0 );
 			m_panelClip.Graphics.DrawLine( System.Drawing.Pens.Black, 0, m_panelClip.Height - 32, m_panelClip.Width, m_panelClip.Height - 32 );

@@ -33,7 +33,7 @@ namespace SwiftVisLib
 		public static LinearGradientBrush CreateLinearBrush(Rectangle rect, int angle)
 		{
 			return new LinearGradientBrush(rect,
-				Color.White, Color.White, (float)angle);
+				Color.White, Color.White, angle);
 		}
 
 		public static void Fill3DSphere(MovieClip mc,
@@ -53,7 +53,7 @@ namespace SwiftVisLib
 			// The container keeps the scaling transform from leaking into later drawing on this
 			// Graphics.
 			GraphicsContainer gc = g.BeginContainer();
-			g.Transform = new Matrix((float)sx, 0, 0, (float)sy, (float)x, (float)y);
+			g.Transform = new Matrix(sx, 0, 0, sy, x, y);
 			g.FillEllipse(pgb, 0, 0, 1, 1);
 			g.EndContainer(gc);
 			pgb.Dispose();
@@ -77,14 +77,13 @@ namespace SwiftVisLib
 			// Uses a rectangle at the origin because the clip's buffer starts at (0,0), whatever
 			// the clip's X and Y are. The caller's brush fills it and stays the caller's to dispose.
 			Rectangle r = new Rectangle(0, 0, mc.Width, mc.Height);
-			LinearGradientBrush lgb = brush;
 			ColorBlend cb = new ColorBlend();
 			// ColorBlend needs Colors and Positions of equal length, with positions running from 0
 			// to 1; otherwise setting InterpolationColors throws.
 			cb.Colors = blendColors;
 			cb.Positions = blendPositions;
-			lgb.InterpolationColors = cb;
-			g.FillRectangle(lgb, r);
+			brush.InterpolationColors = cb;
+			g.FillRectangle(brush, r);
 			if (border)
 			{
 				Pen pen = new Pen(Color.FromArgb(0,60,116));

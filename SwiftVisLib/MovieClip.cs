@@ -254,7 +254,7 @@ namespace SwiftVisLib
 				sf.Alignment = align;
 				sf.LineAlignment = align;
 				// The text box is the buffer's own size; Render applies the scale when drawing it.
-				Graphics.DrawString(s, f, brush,(RectangleF)(new Rectangle(0,0,Width,Height)), sf);
+				Graphics.DrawString(s, f, brush,new Rectangle(0,0,Width,Height), sf);
 			}
 		}
 		

@@ -225,15 +225,12 @@ namespace NosePrintsScanner.SmellScanners
 		
 		private string FormatPopTree(PopTree tree, MethodDefinition md)
 		{
-			StringBuilder strb = new StringBuilder();
-			strb.Append(FormatStatement(tree,md));
-			return strb.ToString();
+			return FormatStatement(tree,md);
 		}
 		
 		private string FormatAnything(PopTree t, MethodDefinition md)
 		{
-			string operand = EntityHelper.GetInstruction(t._instruction,md);
-			return operand;
+			return EntityHelper.GetInstruction(t._instruction,md);
 		}
 		
 		private void ToDot(MethodDefinition md, string info)
@@ -251,8 +248,7 @@ namespace NosePrintsScanner.SmellScanners
 		
 		private void OutputDotFile(MethodDefinition md, CILFlowGraph flow)
 		{
-			string result = FlowToDot(md,flow);
-			ToDot(md,result);
+			ToDot(md,FlowToDot(md,flow));
 		}
 		
 /**************** ASTToDOT ****************/
@@ -306,8 +302,7 @@ namespace NosePrintsScanner.SmellScanners
 				index++;
 			}
 
-			string ourName = CodeProperties.GetFullName(body.Method);
-			m_classes[ourName] = curSmell;
+			m_classes[CodeProperties.GetFullName(body.Method)] = curSmell;
 		}
 
 	}

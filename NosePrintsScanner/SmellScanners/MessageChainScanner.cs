@@ -57,8 +57,7 @@ namespace NosePrintsScanner.SmellScanners {
 							mcs = new MessageChainSmell();
 							mcs.Chain = chain;
 							// Counts the dot-separated segments, so "this.a.B().c" has length 4.
-							int length = chain.Split('.').Length;
-							mcs.Length = length;
+							mcs.Length = chain.Split('.').Length;
 							m_messageChains[chain] = mcs;
 						}
 
@@ -123,8 +122,7 @@ namespace NosePrintsScanner.SmellScanners {
 					continue;
 
 				TypedToken tt = (TypedToken)o;
-				string name = GetName(MD, tt.Instruction);
-				sb.Append(name);
+				sb.Append(GetName(MD, tt.Instruction));
 			}
 
 			return sb.ToString();

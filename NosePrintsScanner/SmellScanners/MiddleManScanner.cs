@@ -24,7 +24,7 @@ namespace NosePrintsScanner.SmellScanners {
 		/// give 0.25. No family at all gives 0.
 		/// </summary>
 		private double Ratio(ArrayList familyList, ArrayList foreignList) {
-			return (familyList.Count == 0 ? 0 : (double)familyList.Count / (double)(familyList.Count + foreignList.Count));
+			return (familyList.Count == 0 ? 0 : (double)familyList.Count / (familyList.Count + foreignList.Count));
 		}
 
 		public override void OnType(TypeDefinition type) {
@@ -53,8 +53,7 @@ namespace NosePrintsScanner.SmellScanners {
 					mms.Clients = new ArrayList(ht.Values);
 				}
 
-				ArrayList names = Names(foreign);
-				foreach (string s in names) {
+				foreach (string s in Names(foreign)) {
 					IncrementByOne(mms.Services, s);
 				}
 

@@ -107,8 +107,7 @@ namespace NosePrintsScanner.SmellScanners
 			Hashtable counts = new Hashtable();
 			foreach (OpCode code in allowedCodes)
 			{
-				OpCode lookFor = code;
-				counts[lookFor.ToString()] = 0;
+				counts[code.ToString()] = 0;
 			}
 
 			bool onlyAllowed = true;
@@ -126,8 +125,7 @@ namespace NosePrintsScanner.SmellScanners
 			// Make sure we only counted things once
 			foreach (OpCode code in allowedCodes)
 			{
-				OpCode lookFor = code;
-				if ( (int)counts[lookFor.ToString()] != 1 ) return false;
+				if ( (int)counts[code.ToString()] != 1 ) return false;
 			}
 
 			return true;

@@ -28,7 +28,7 @@ namespace NosePrintsViz.Smells {
 				else if ((int)metric.MarkIndices[ii] == 3)
 					boundings.Graphics.DrawLine(m_olive, ii, 0, ii, h);
 			}
-			Render.Space(0, 0, (IList)boundings.Children, boundings.Width);
+			Render.Space(0, 0, boundings.Children, boundings.Width);
 			boundings.CenteredString(metric.Name + " : " + metric.Length, m_textBrush);
 		}
 
@@ -36,12 +36,10 @@ namespace NosePrintsViz.Smells {
 		/// The mark table is empty, so the sample shows only light gray lines.
 		/// </summary>
 		protected override object Example(int x, int y, int w, int h) {
-			Random r = new Random();
 			LongMethodSmell metric = new LongMethodSmell();
 			metric.Length = 342;
 			metric.Name = "ClAutomation.ParseLatLon";
-			Hashtable ht = new Hashtable();
-			metric.MarkIndices = ht;
+			metric.MarkIndices = new Hashtable();
 			return metric;
 		}
 

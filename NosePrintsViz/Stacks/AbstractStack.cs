@@ -27,10 +27,8 @@ namespace NosePrintsViz.Stacks
         /// </summary>
         public void Init(ICollection list)
         {
-            List<AbstractSmellMetric> n = new List<AbstractSmellMetric>();
-            foreach (AbstractSmellMetric m in list) n.Add(m);
-
-            m_smellstack = new List<AbstractSmellMetric>(n);
+            m_smellstack = new List<AbstractSmellMetric>();
+            foreach (AbstractSmellMetric m in list) m_smellstack.Add(m);
         }
 
         public abstract void DoDraw(MovieClip clip, AbstractSmell render);

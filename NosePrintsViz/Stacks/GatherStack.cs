@@ -73,10 +73,7 @@ namespace NosePrintsViz.Stacks
 
         static string InitPath()
         {
-            string curPath = Application.ExecutablePath;
-            string appPath = Path.GetDirectoryName(curPath);
-
-            return appPath;
+            return Path.GetDirectoryName(Application.ExecutablePath);
         }
     }
 }
