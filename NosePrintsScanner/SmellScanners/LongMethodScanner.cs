@@ -47,8 +47,7 @@ namespace NosePrintsScanner.SmellScanners
             
 		private bool IsBooleanBinaryOperator(Instruction i)
 			{
-				OpCode o = i.OpCode;
-					  switch (o.Code)
+					  switch (i.OpCode.Code)
 				  {
 					  case Code.And:
 				  case Code.Or:
@@ -64,8 +63,7 @@ namespace NosePrintsScanner.SmellScanners
 		
 		private bool IsBooleanUnaryOperator(Instruction i)
 		{
-			OpCode o = i.OpCode;
-				  switch (o.Code)
+				  switch (i.OpCode.Code)
 			  {
 				case Code.Not:
 				  case Code.Ckfinite:
